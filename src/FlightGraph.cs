@@ -46,24 +46,21 @@ namespace ComFly_030 {
                 int P = Convert.ToInt32(data[i].Substring(0, 19), 2);
                 int t = Convert.ToInt32(data[i].Substring(19, 8), 2);
 
-                // At most one channel's first firing is taken per record, so a channel whose bit
-                // first appears together with a lower-numbered one is caught only on a later
-                // record. A channel that never fires stays -1.
+                // Each channel's first firing is its own; a channel that never fires stays -1.
                 if (output1 == -1 && data[i][31] == '1') {
                     output1 = i;
                 }
-                else if (output2 == -1 && data[i][30] == '1') {
+                if (output2 == -1 && data[i][30] == '1') {
                     output2 = i;
                 }
-                else if (output3 == -1 && data[i][29] == '1') {
+                if (output3 == -1 && data[i][29] == '1') {
                     output3 = i;
                 }
-                else if (output4 == -1 && data[i][28] == '1') {
+                if (output4 == -1 && data[i][28] == '1') {
                     output4 = i;
                 }
-                // Record 0 sets the ground pressure; if it is rejected, the reference stays 0 and
-                // every later height is 0.
-                if (i == 0)
+                // The first accepted record sets the ground pressure.
+                if (Pnull == 0)
                     Pnull = P;
                 points[i] = getHeight(P, t);
             }
@@ -74,7 +71,7 @@ namespace ComFly_030 {
 
         private bool isNum(string s) {
             foreach (var item in s) {
-                if (!Char.IsDigit(item)) {
+                if (item != '0' && item != '1') {
                     return false;
                 }
             }
