@@ -31,7 +31,7 @@ namespace ComFly_030 {
                     while (true)
                         lines.Add(port.ReadLine().Trim());
                 }
-                catch (TimeoutException) {
+                catch (TimeoutException) when (lines.Count > 0) {
                 }
             }
             return lines.ToArray();

@@ -87,7 +87,7 @@ namespace ComFly_030 {
         }
 
         /// <summary>
-        /// Does no validation, so a malformed or short record throws here.
+        /// Leaves out a short or unparseable record.
         /// </summary>
         public string ToCSV(int length = -1) {
             length = length == -1 ? this.data.Length : length;
@@ -95,6 +95,8 @@ namespace ComFly_030 {
             StrB.Append("Давление;Температура;Канал 1;Канал 2;Канал 3;Канал 4" + Environment.NewLine);
             for (int i = 0; i < length; i++) {
                 string input = this.data[i];
+                if (input.Length < 32 || !isNum(input.Substring(0, 27)))
+                    continue;
                 int P = Convert.ToInt32(input.Substring(0, 19), 2);
                 int t = Convert.ToInt32(input.Substring(19, 8), 2);
                 StrB.Append(P + ";");

@@ -53,8 +53,8 @@ namespace ComFly_030 {
         }
 
         [Fact]
-        public void toCSVWritesTheHeaderThenOneLinePerRecordUpToLength() {
-            var graph = new FlightGraph(new[] { record(100000, "1000"), record(99000, "0001") });
+        public void toCSVWritesTheHeaderThenOneLinePerParsedRecordUpToLength() {
+            var graph = new FlightGraph(new[] { record(100000, "1000"), "2" + record(1).Substring(1), record(99000, "0001") });
             string nl = Environment.NewLine, first = "Давление;Температура;Канал 1;Канал 2;Канал 3;Канал 4" + nl + "100000;20;0;0;0;1" + nl;
             Assert.Equal(first + "99000;20;1;0;0;0" + nl, graph.ToCSV());
             Assert.Equal(first, graph.ToCSV(1));
