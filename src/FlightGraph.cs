@@ -35,7 +35,7 @@ namespace ComFly_030 {
             output1 = output2 = output3 = output4 = -1;
             points = new double[data.Length];
             for (int i = 0; i < data.Length; i++) {
-                if (data[i].Length < 32 || !isNum(data[i].Substring(0, 19)) || !isNum(data[i].Substring(19, 8))) {
+                if (data[i].Length < 32 || !isBinary(data[i].Substring(0, 19)) || !isBinary(data[i].Substring(19, 8))) {
                     points[i] = 0;
                     continue;
                 }
@@ -69,7 +69,7 @@ namespace ComFly_030 {
             minHeight = points.Min();
         }
 
-        private bool isNum(string s) {
+        private bool isBinary(string s) {
             foreach (var item in s) {
                 if (item != '0' && item != '1') {
                     return false;
@@ -95,7 +95,7 @@ namespace ComFly_030 {
             StrB.Append("Давление;Температура;Канал 1;Канал 2;Канал 3;Канал 4" + Environment.NewLine);
             for (int i = 0; i < length; i++) {
                 string input = this.data[i];
-                if (input.Length < 32 || !isNum(input.Substring(0, 27)))
+                if (input.Length < 32 || !isBinary(input.Substring(0, 27)))
                     continue;
                 int P = Convert.ToInt32(input.Substring(0, 19), 2);
                 int t = Convert.ToInt32(input.Substring(19, 8), 2);
