@@ -26,7 +26,7 @@ namespace ComFly_030 {
         public ChannelSettings(string[] settings) {
             // Only an exact value of 1 counts as apogee triggering; any other number reads as
             // false.
-            isActuationApogee = (parseOption(settings[0], settings[1]) == 1) ? true : false;
+            isActuationApogee = parseOption(settings[0], settings[1]) == 1;
             heightActuation = (int)getHeight(parseOption(settings[2], settings[3]));
             timeAfterLanding = parseOption(settings[4], settings[5]);
             timeAfterReedSwitch = parseOption(settings[6], settings[7]);
