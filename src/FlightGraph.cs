@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using System.Windows.Forms.DataVisualization.Charting;
 
 namespace ComFly_030 {
     class FlightGraph {

@@ -1,5 +1,3 @@
-using System.Windows.Forms.DataVisualization.Charting;
-
 namespace ComFly_030 {
     /// <summary>
     /// Carries the raw record strings to whoever handles a finished data load.
