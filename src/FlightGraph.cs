@@ -34,7 +34,7 @@ namespace ComFly_030 {
             output1 = output2 = output3 = output4 = -1;
             points = new double[data.Length];
             for (int i = 0; i < data.Length; i++) {
-                if (data[i].Length < 32 || !isBinary(data[i].Substring(0, 19)) || !isBinary(data[i].Substring(19, 8))) {
+                if (!isParsable(data[i])) {
                     points[i] = 0;
                     continue;
                 }
@@ -77,6 +77,10 @@ namespace ComFly_030 {
             return true;
         }
 
+        private bool isParsable(string record) {
+            return record.Length >= 32 && isBinary(record.Substring(0, 19)) && isBinary(record.Substring(19, 8));
+        }
+
         private double getHeight(double P, double t) {
             if (P == 0)
                 return 0;
@@ -94,7 +98,7 @@ namespace ComFly_030 {
             StrB.Append("Давление;Температура;Канал 1;Канал 2;Канал 3;Канал 4" + Environment.NewLine);
             for (int i = 0; i < length; i++) {
                 string input = this.data[i];
-                if (input.Length < 32 || !isBinary(input.Substring(0, 27)))
+                if (!isParsable(input))
                     continue;
                 int P = Convert.ToInt32(input.Substring(0, 19), 2);
                 int t = Convert.ToInt32(input.Substring(19, 8), 2);
